@@ -1,0 +1,68 @@
+using System;
+using System.Configuration;
+
+namespace ValvaTo;
+
+/// <summary>
+/// Reads settings from the appSettings section of the app config. Each property swallows parse or
+/// lookup errors and falls back to a fixed default.
+/// </summary>
+public static class AppConfigHelper
+{
+    /// <summary>
+    /// Only "1" gives true, while a missing key gives 0 and so false. Text that cannot be parsed
+    /// throws, and the catch then gives true.
+    /// </summary>
+    public static bool IsRC
+    {
+        get
+        {
+            try
+            {
+                var isrc = Convert.ToInt32(ConfigurationManager.AppSettings["IsRC"]);
+                return isrc == 1 ? true : false;
+            }
+            catch
+            {
+                return true;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 是否显示测试界面
+    /// </summary>
+    public static bool ShowTestView
+    {
+        get
+        {
+            try
+            {
+                // A missing key makes ToString throw on null, so the catch then gives false.
+                var isrc = ConfigurationManager.AppSettings["showTestView"].ToString();
+                return isrc == "1" ? true : false;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+
+    public static int DeviceHeartbeat
+    {
+        get
+        {
+            try
+            {
+                var isrc = Convert.ToInt32(ConfigurationManager.AppSettings["DeviceHeartbeat"]);
+                // A missing key converts to 0, so values below 1 and parse failures all become 15.
+                return isrc < 1 ? 15 : isrc;
+            }
+            catch
+            {
+                return 15;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace ValvaTo
+{
+    public static class KnownFolder
+    {
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
+        public static extern int SHGetKnownFolderPath([MarshalAs(UnmanagedType.LPStruct)] Guid rfid, uint dwFlags, IntPtr hToken, out string pszPath);
+        public static readonly Guid Downloads = new Guid("374DE290-123F-4565-9164-39C4925E467B");
+    }
+}
