@@ -1,4 +1,3 @@
-using ExternalLibraries.Helper;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using HandyControl.Tools.Extension;
 using ValvaTo.Enums;
 using ValvaTo.Model.EventHandles;
 using ValvaTo.View.CastRemindView;

@@ -321,7 +321,7 @@ namespace ValvaTo
                 TaskModel.FileCount = currentFileTransferRequestInfo.fileList.Count;
                 TaskModel.TaskType = TaskType.receiver;
                 TaskModel.FileTypeView = fileType;
-                TaskModel.SumFileSize = Helper.Conversion.FilePropertyHelper.GetRateString(size);
+                TaskModel.SumFileSize = FilePropertyHelper.GetRateString(size);
                 TaskModel.taskSumFileSize = size;
                 TaskModel.IsVisible = true;
                 TaskModel.Progress = 0;
@@ -337,7 +337,7 @@ namespace ValvaTo
             Helper.Log.LogHelper.Info($"FileTransfer_EventFTProgress taskid:{info.taskId},progress:{info.progress},transferLength:{info.transferLength},transferRate:{info.transferRate}");
 
             TaskModel tmpTaskModel = this.TaskModel;
-            tmpTaskModel.TransferLength = Helper.Conversion.FilePropertyHelper.GetRateString(info.transferLength);
+            tmpTaskModel.TransferLength = FilePropertyHelper.GetRateString(info.transferLength);
             if (info.transferLength > tmpTaskModel.taskSumFileSize && tmpTaskModel.taskSumFileSize > 0)
             {
                 Helper.Log.LogHelper.Info($"接收任务的大小异常了 [已经临时修正]：{info.transferLength}/{tmpTaskModel.taskSumFileSize}=>{tmpTaskModel.TransferLength}/{tmpTaskModel.SumFileSize}");

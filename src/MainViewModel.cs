@@ -1,8 +1,5 @@
 using Freelink;
-using HandyControl.Tools;
-using HandyControl.Tools.Extension;
 using log4net.Repository.Hierarchy;
-using log4netHelp;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
@@ -29,7 +26,6 @@ using ValvaTo.Model.EventHandles;
 using ValvaTo.View.EvritraSettings;
 using ValvaTo.Services;
 using ValvaTo.Model.EventHandles.CmdEvent;
-using MessageBox = HandyControl.Controls.MessageBox;
 
 namespace ValvaTo
 {

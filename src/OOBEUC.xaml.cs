@@ -3,7 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-namespace ValvaTo
+namespace ValvaTo.View
 {
     /// <summary>
     /// OOBEUC.xaml 的交互逻辑

@@ -1,6 +1,3 @@
-using HandyControl.Controls;
-using HandyControl.Expression.Media;
-using HandyControl.Tools;
 using log4net;
 using ValvaTo.Helper.Log;
 using System;

@@ -1,8 +1,5 @@
 using Timer = System.Timers.Timer;
 using Microsoft.Win32;
-using HandyControl.Tools.Extension;
-using static HandyControl.Controls.Dialog;
-using HandyControl.Controls;
 using System.Windows;
 
 namespace ValvaTo;

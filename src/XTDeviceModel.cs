@@ -1,7 +1,4 @@
-using HandyControl.Data;
-using HandyControl.Tools.Extension;
 using ValvaTo.Helper.Log;
-using static HandyControl.Tools.Extension.VirtualPanelExtension;
 
 namespace ValvaTo
 {
