@@ -408,7 +408,7 @@ namespace ValvaTo
                 if (value != progressBarForeground)
                 {
                     progressBarForeground = value;
-                    this.RaisePropertyChanged("progressBarForeground");
+                    this.RaisePropertyChanged("ProgressBarForeground");
                 }
             }
         }
