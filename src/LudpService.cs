@@ -379,7 +379,7 @@ namespace ValvaTo
         //立即体验点击
         public void ActionL1001(string type, string status)
         {
-
+            TrackEventTypeStatus("click", LudpActionType.L1001, type, status);
         }
         //二维码弹窗扫码中间帧停留停留超过2秒曝光成功 
         public void ActionL1001(string from)
@@ -722,8 +722,8 @@ namespace ValvaTo
         //账户提醒 登录成功 展示 提示
         public void ActionA1000(string from, string type)
         {
-            // This method reports the A1001 action type, with from added before type.
-            TrackEventFromType("show", LudpActionType.A1001, from, type);
+            // This method reports the A1000 action type, with from added before type.
+            TrackEventFromType("show", LudpActionType.A1000, from, type);
         }
 
         //账户提醒 需要登录 报告 提示
