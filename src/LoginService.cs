@@ -1,5 +1,6 @@
 using ValvaTo.Model;
 using ValvaTo.Services;
+using ValvaTo.Helper.Setting;
 using Refit;
 using System;
 using System.Net.Http;
