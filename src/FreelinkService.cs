@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Windows.Devices.Radios;
+using Freelink;
 
 namespace ValvaTo
 {
