@@ -179,7 +179,7 @@ namespace ValvaTo
                         if (result != 0)
                             ss[i] = sb.ToString();
                     }
-                    NativeMethods.DragQueryPoint(wParam, out POINT p);
+                    NativeMethods.DragQueryPoint(wParam, out Win32Point p);
                     // DragFinish frees the drop handle and must come after every DragQueryFile and
                     // DragQueryPoint call on it.
                     NativeMethods.DragFinish(wParam);
