@@ -3031,10 +3031,10 @@ namespace ValvaTo
             });
             Trace.WriteLine("----SdkStartAP---ret:" + ret);
             LogHelper.Info("----SdkStartAP---ret:" + ret);
-            // A return value of 0 is treated as the AP not having started; it is retried every 4 s
-            // with no limit. Any other value marks the AP as up and regenerates the QR code with
-            // the SSID and password included.
-            if (ret == 0)
+            // A non-zero return value means the AP did not start; it is retried every 4 s with no
+            // limit. 0 (success) marks the AP as up and regenerates the QR code with the SSID and
+            // password included.
+            if (ret != 0)
             {
                 await Task.Delay(4000);
                 await WifiDirectReStart();
