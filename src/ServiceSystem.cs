@@ -1,8 +1,5 @@
 using ValvaTo.Helper;
-using ValvaTo.Helper.AutoResetEvents;
-using ValvaTo.Helper.Devices;
 using ValvaTo.Helper.Log;
-using ValvaTo.Helper.LUDP;
 using ValvaTo.Helper.Sockket;
 using ValvaTo.Helper.Utils;
 using ValvaTo.Model;

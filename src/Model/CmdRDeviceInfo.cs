@@ -9,7 +9,7 @@ namespace ValvaTo.Model
     /// connection to it (IsConnecting set) that is not made or ended (IsConnecting cleared)
     /// within ConnectTimeout raises EventDisconnecTimeOut.
     /// </summary>
-    public partial class CmdRDeviceInfo : NotifyObject
+    public class CmdRDeviceInfo : NotifyObject
     {
         private string _keyindex = "";
         private string _name = "";
@@ -121,6 +121,12 @@ namespace ValvaTo.Model
         /// </summary>
         public DateTime starttime { get; set; }
         public DateTime endtime { get; set; }
+
+        /// <summary>
+        /// 设备的文件传输，状态小于 7 为传输中. Runtime state, not part of the device JSON, so it is
+        /// neither saved with the device nor read from the SDK.
+        /// </summary>
+        internal TaskModel? taskmodel;
 
         /// <summary>
         /// Stops the wait for an answer and, when start, begins a new one.

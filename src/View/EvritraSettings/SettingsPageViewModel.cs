@@ -1,11 +1,8 @@
 using Newtonsoft.Json.Linq;
 using ValvaTo.Model;
 using ValvaTo.Model.EventHandles;
-using ValvaTo.Model.Extensions.Event;
 using ValvaTo.Services;
 using ValvaTo.Helper.Setting;
-using ValvaTo.Services.Audio;
-using ValvaTo.Services.Video;
 using ValvaTo.View.Dialog;
 using ValvaTo.ViewModel;
 using System;
