@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using log4net;
 using log4net.Appender;
@@ -23,8 +22,7 @@ namespace ValvaTo.Helper.Log
         {
             get
             {
-                var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                var directory = Path.Combine(folder, "GALRORA", "ValvaTo", "Logs");
+                var directory = Path.Combine(ServiceSystem.AppFolder, "Logs");
                 if (!Directory.Exists(directory))
                     Directory.CreateDirectory(directory);
                 return directory;

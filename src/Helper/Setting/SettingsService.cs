@@ -13,10 +13,9 @@ namespace ValvaTo.Helper.Setting
         public static SettingsService Instance { get; } = new SettingsService();
 
         /// <summary>
-        /// The app's data folder (ServiceSystem.AppFolder) plus the Json folder ServiceJson uses.
+        /// In the Json folder ServiceJson uses.
         /// </summary>
-        private static string SettingsPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-            "GALRORA", "ValvaTo", "Json", "Settings.json");
+        private static string SettingsPath => Path.Combine(ServiceSystem.AppFolder, "Json", "Settings.json");
 
         /// <summary>
         /// With no file, or one that cannot be read, gives the defaults: files are saved to the

@@ -51,6 +51,18 @@ namespace ValvaTo.Helper.Sockket
             _ = Task.Run(() => AcceptAsync(started));
         }
 
+        /// <summary>
+        /// Hands one message to the program listening on Port; closing the connection ends it.
+        /// </summary>
+        public static void Send(SocketMsgInfo info)
+        {
+            using (TcpClient client = new TcpClient())
+            {
+                client.Connect(IPAddress.Loopback, Port);
+                client.GetStream().Write(Encoding.UTF8.GetBytes(info.ToJson()));
+            }
+        }
+
         private static async Task AcceptAsync(TcpListener listening)
         {
             while (true)
