@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using ValvaTo.Helper.Setting;
 using ValvaTo.Model;
@@ -6,10 +5,10 @@ using Xunit;
 
 namespace ValvaTo.Tests
 {
+    [Collection("App state")]
     public class SettingsServiceTests
     {
-        private static readonly string SettingsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-            "GALRORA", "ValvaTo", "Json", "Settings.json");
+        private static readonly string SettingsPath = Path.Combine(ServiceSystem.AppFolder, "Json", "Settings.json");
 
         [Fact]
         public void Saved_settings_are_read_back_from_the_file()

@@ -1,8 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
-using ValvaTo.Helper.Log;
 using ValvaTo.Helper.Sockket;
 using Xunit;
 
@@ -23,10 +21,7 @@ namespace ValvaTo.Tests
 
             // As a second start hands its files over: one connection, one message.
             string paths = "[\"C:\\\\照片\\\\a.jpg\"]";
-            using (var client = new TcpClient("127.0.0.1", SocketServer.Port))
-            {
-                client.GetStream().Write(Encoding.UTF8.GetBytes(JsonHelper.ToJson(new SocketMsgInfo { Cmd = 101, Msg = paths })));
-            }
+            SocketServer.Send(new SocketMsgInfo { Cmd = 101, Msg = paths });
 
             Assert.True(received.Task.Wait(5000));
             Assert.Equal(101, received.Task.Result.Cmd);

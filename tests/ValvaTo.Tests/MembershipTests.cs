@@ -1,0 +1,50 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using ValvaTo.Model;
+using ValvaTo.Services;
+using Xunit;
+
+namespace ValvaTo.Tests
+{
+    [Collection("App state")]
+    public class MembershipTests
+    {
+        [Fact]
+        public async Task A_plan_bought_stays_unpaid_until_the_wait_ends_and_a_paid_order_finishes()
+        {
+            var api = StandIns.Api;
+            MemberViewModel.Instance.Setup();
+            for (int i = 0; i < 50 && MemberViewModel.Instance.SelectedMemberType == null; i++)
+                await Task.Delay(100);
+            var plan = MemberViewModel.Instance.SelectedMemberType;
+            Assert.NotNull(plan);
+
+            var order = await OrderService.Instance.CreateOrder(new OrderDto { memberTypeId = plan!.id, payment = 3 });
+            Assert.False(string.IsNullOrEmpty(order!.orderNo));
+            using (var wait = new CancellationTokenSource(TimeSpan.FromSeconds(3)))
+            {
+                var (unpaid, _) = await OrderService.Instance.PaymentInProgress(order, new Progress<int>(), wait.Token);
+                Assert.Equal(PayState.Expire, unpaid);
+            }
+
+            Assert.True(api.MarkPaid(order.orderNo!));
+            var (paid, result) = await OrderService.Instance.PaymentInProgress(order, new Progress<int>(), CancellationToken.None);
+            Assert.Equal(PayState.Finished, paid);
+            Assert.Equal(order.orderNo, result!.orderNo);
+        }
+
+        [Fact]
+        public async Task A_cancelled_order_ends_the_wait_as_cancelled_and_cannot_be_paid()
+        {
+            var api = StandIns.Api;
+            var order = await OrderService.Instance.CreateOrder(new OrderDto { memberTypeId = "1", payment = 2 });
+
+            await OrderService.Instance.CancelOrder(order!);
+
+            var (state, _) = await OrderService.Instance.PaymentInProgress(order!, new Progress<int>(), CancellationToken.None);
+            Assert.Equal(PayState.Canceled, state);
+            Assert.False(api.MarkPaid(order!.orderNo!));
+        }
+    }
+}
