@@ -25,15 +25,16 @@ namespace ValvaTo
         {
             InitializeComponent();
             DataContext = MainViewModel.Instance;
-            Loaded += CostWindow_Loaded;
+            SourceInitialized += CostWindow_SourceInitialized;
             MainViewModel.Instance.EventStartCostWorkingArea += Instance_EventStartCostWorkingArea;
         }
 
         /// <summary>
-        /// Owned windows need a shown owner, so they are made here. Showing the screen window
-        /// creates its handle, which it hands to FreelinkService.hWnd.
+        /// Owned windows need an owner with a handle, so they are made here, still inside Show.
+        /// Showing the screen window creates its handle, which it hands to FreelinkService.hWnd
+        /// before MainViewModel.InitCastSdk passes that handle to the SDK's init.
         /// </summary>
-        private void CostWindow_Loaded(object sender, RoutedEventArgs e)
+        private void CostWindow_SourceInitialized(object? sender, EventArgs e)
         {
             costScreenWindow = new CostScreenWindow
             {
