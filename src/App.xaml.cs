@@ -47,6 +47,9 @@ namespace ValvaTo
             }
             ServiceSystem.Init();
             ServiceSystem.ShowWindow();
+            // 资源管理器菜单首次启动本程序时带来的文件：与未连接时的 101 命令一样排队
+            if (e.Args.Length > 0)
+                MainViewModel.Instance.SetMouseRight(new[] { e.Args[0] });
         }
     }
 }

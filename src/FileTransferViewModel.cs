@@ -345,6 +345,7 @@ namespace ValvaTo
             }
             
             tmpTaskModel.Progress = info.progress;
+            tmpTaskModel.TransferRate = FilePropertyHelper.GetRateString(info.transferRate) + "/s";
             tmpTaskModel.TransferRateVisibility = System.Windows.Visibility.Visible;
             tmpTaskModel.ProgressBarVisibility = System.Windows.Visibility.Visible;
             tmpTaskModel.TaskStateVisibility = System.Windows.Visibility.Collapsed;

@@ -2515,6 +2515,9 @@ namespace ValvaTo
 
         private void CommandReStartWactherHandler(object obj)
         {
+            FreelinkService.Instance.SdkStartBroadcast();
+            VisibilityNoDevice = false;
+            VisibilitySearch = true;
             ReStartBleWatcher();
         }
         private void CommandPairTestHandler(object obj)
@@ -2791,7 +2794,7 @@ namespace ValvaTo
             {
                 return false;
             }
-            if (ServiceHttp.SPLASHResponse?.errorcode == 300105)
+            if (ServiceHttp.NATIVEResponse?.errorcode == 300105)
             {
                 return false;
             }

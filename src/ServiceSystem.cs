@@ -71,6 +71,7 @@ namespace ValvaTo
             // default setup.
             ServiceJson.Init();
             AppService.Instance.CheckAccount();
+            _ = MainViewModel.Instance;  // made here on the UI thread: ServiceHttp's ad task may be the first to read it
             ServiceHttp.Init();
             LogHelper.Init(false);
 
