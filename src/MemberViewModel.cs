@@ -74,7 +74,14 @@ namespace ValvaTo
             if (SelectedMemberType == null)
                 return;
             var order = new OrderDto { memberTypeId = SelectedMemberType.id, payment = Convert.ToInt32(obj) };
-            new WindowDialogPayWait(order, SelectedMemberType).ShowDialog();
+            var dialog = new WindowDialogPayWait(order, SelectedMemberType);
+            dialog.ShowDialog();
+            var (result, msg) = ((WindowDialogPayWaitViewModel)dialog.DataContext).RequestCloseResult;
+            if (!string.IsNullOrEmpty(msg))
+                MainViewModel.Instance.SetTostMsg(msg);
+            // 支付成功：从服务器刷新账户，会员状态随之更新
+            if (result == true)
+                _ = LoginService.Instance.VerifyMember();
         }
 
         public void ActionHY1009()

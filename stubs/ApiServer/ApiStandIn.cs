@@ -16,7 +16,8 @@ namespace ApiServer
     /// <summary>
     /// The app's API answers in the envelope {code, msg, data}, code 200 for success; the partner's bid reply
     /// comes raw. Order states: 0 unpaid, 1 paid, 2 cancelled. Nothing is ever paid here: an order stays unpaid
-    /// until a test calls MarkPaid on this object.
+    /// until a test calls MarkPaid on this object, which also makes its buyer a member. The newest version is the
+    /// one in app-version.json, until a test holds another.
     /// </summary>
     public class ApiStandIn
     {
@@ -29,7 +30,6 @@ namespace ApiServer
         // slot type asked -> slot id, slot type number, width, height
         private static readonly Dictionary<string, (string id, int type, int w, int h)> Slots = new()
         {
-            ["BANNER"] = ("4015800", 1, 640, 100),
             ["SPLASH"] = ("4015801", 2, 1280, 720),
             ["NATIVE"] = ("4015802", 3, 640, 360),
         };
@@ -39,6 +39,7 @@ namespace ApiServer
         private readonly Dictionary<string, JsonObject> _accounts = new();
         private readonly Dictionary<string, JsonObject> _orders = new();
         private int _orderCount;
+        private JsonNode? _newestVersion = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "app-version.json")));
 
         /// <summary>
         /// Takes ASP.NET Core's arguments (e.g. --urls http://127.0.0.1:5080); without --urls it listens on a
@@ -68,29 +69,35 @@ namespace ApiServer
             return BaseUrl;
         }
 
-        public void Stop()
-        {
-            _app.StopAsync().GetAwaiter().GetResult();
-            _app.DisposeAsync().AsTask().GetAwaiter().GetResult();
-        }
-
         public void Run()
         {
             _app.Run();
         }
 
         /// <summary>
-        /// Marks an unpaid order paid, as the payment provider would; false for an unknown or cancelled order.
+        /// Marks an unpaid order paid, as the payment provider would, and makes its buyer a member; false for an
+        /// unknown or cancelled order or an unknown buyer.
         /// </summary>
-        public bool MarkPaid(string orderNo)
+        public bool MarkPaid(string orderNo, string evritraUserId)
         {
             lock (_lock)
             {
-                if (!_orders.TryGetValue(orderNo, out var order) || (int?)order["state"] == Cancelled)
+                if (!_orders.TryGetValue(orderNo, out var order) || (int?)order["state"] == Cancelled
+                    || !_accounts.TryGetValue(evritraUserId, out var buyer))
                     return false;
                 order["state"] = Paid;
+                buyer["isMember"] = 1;
                 return true;
             }
+        }
+
+        /// <summary>
+        /// Holds the version (versionCode, versionName, downloadUrl, updateText) that the update check answers.
+        /// </summary>
+        public void HoldNewestVersion(JsonObject version)
+        {
+            lock (_lock)
+                _newestVersion = version;
         }
 
         private void MapRoutes()
@@ -151,14 +158,8 @@ namespace ApiServer
                 return Ok(order.DeepClone());
             });
 
-            // update check: the version asked for is the newest
-            Post("/api/app/update", (_, body, _) => Ok(new JsonObject
-            {
-                ["versionCode"] = body["appVersionCode"]?.DeepClone(),
-                ["versionName"] = body["appVersionName"]?.DeepClone(),
-                ["downloadUrl"] = "",
-                ["updateText"] = "",
-            }));
+            // update check: the newest version held
+            Post("/api/app/update", (_, _, _) => Ok(_newestVersion?.DeepClone()));
 
             // ad slot: the body is the slot request itself, not wrapped in data
             Post("/api/ad/slot", (_, body, _) =>

@@ -35,7 +35,6 @@ public class FileTransferHelper
     private int controlPort;
     private int dataPort;
     private readonly ConcurrentDictionary<string, Job> jobs = new ConcurrentDictionary<string, Job>();
-    private readonly ConcurrentDictionary<string, (int reject, string savePath)> answers = new ConcurrentDictionary<string, (int, string)>();
 
     private class Job
     {
@@ -154,11 +153,10 @@ public class FileTransferHelper
     }
 
     /// <summary>
-    /// Records the answer to a received request: reject 0 accepts into savePath, 1 rejects.
+    /// Logs the answer to a received request (reject 0 accepts into savePath, 1 rejects); no phone waits for it.
     /// </summary>
     public int FileTransferResponse(string taskId, int reject, string savePath, int type)
     {
-        answers[taskId] = (reject, savePath);
         eventFTLog?.Invoke(0, $"response {taskId} reject:{reject} {savePath}");
         return 0;
     }

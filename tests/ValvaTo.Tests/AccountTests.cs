@@ -17,7 +17,7 @@ namespace ValvaTo.Tests
         {
             _ = StandIns.Api;
             var settings = SettingsService.Instance.GetUserSettings();
-            settings.IsMember = 1;
+            settings.IsMember = -1;
             SettingsService.Instance.SaveSettings(settings);
 
             var account = await LoginService.Instance.Login();
@@ -25,9 +25,10 @@ namespace ValvaTo.Tests
             {
                 Assert.True(LoginService.Instance.IsLogin);
                 Assert.Same(account, AppService.Instance.Account);
-                Assert.Equal(account!.evritraUserId, (await WebApiHelper.Instance.QueryMemberInfo(new AccountDto { evritraUserId = account.evritraUserId }))?.evritraUserId);
-                Assert.False(AppService.Instance.IsMember);
-                Assert.Equal(0, SettingsService.Instance.GetUserSettings().IsMember);
+                var registered = await WebApiHelper.Instance.QueryMemberInfo(new AccountDto { evritraUserId = account!.evritraUserId });
+                Assert.Equal(account.evritraUserId, registered?.evritraUserId);
+                // the saved membership is the server's, whatever was saved before
+                Assert.Equal(registered!.isMember, SettingsService.Instance.GetUserSettings().IsMember);
             }
             finally
             {
@@ -57,7 +58,7 @@ namespace ValvaTo.Tests
                 string info = LudpService.Instance.EvritraInfoJsonData();
                 Assert.Contains($"\"{account!.evritraUserId}\"", info);
                 Assert.Contains($"\"{account.userName}\"", info);
-                Assert.Contains("\"no\"", info);
+                Assert.Contains(account.isMember == 1 ? "\"yes\"" : "\"no\"", info);
 
                 LudpService.Instance.ActionA1000("2", "1");
                 LudpService.Instance.ActionL1001("6", "1");

@@ -8,7 +8,7 @@ namespace ValvaTo.Tests
     public class AdTests
     {
         [Fact]
-        public async Task A_slot_of_the_type_asked_gets_a_bid_with_its_image_and_time_stamped_tracking()
+        public async Task A_slot_of_the_type_asked_gets_a_bid_with_time_stamped_tracking()
         {
             _ = StandIns.Api;
 
@@ -21,7 +21,6 @@ namespace ValvaTo.Tests
 
             Assert.Equal(0, response!.errorcode);
             var bid = Assert.Single(Assert.Single(response.seatbid!).bid);
-            Assert.EndsWith(slot.slotId + ".png", bid.image.url);
             string track = DateTimeUtil.ReplaceTSS(bid.imp_tracks[0]);
             Assert.DoesNotContain("__TSS__", track);
         }

@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using ValvaTo.Services;
 using Xunit;
@@ -8,14 +9,25 @@ namespace ValvaTo.Tests
     public class UpdateCheckTests
     {
         [Fact]
-        public async Task The_update_check_finds_this_version_up_to_date()
+        public async Task The_update_check_finds_a_newer_version_and_else_says_up_to_date()
         {
-            _ = StandIns.Api;
+            var api = StandIns.Api;
 
+            var upToDate = await VersionUpdateService.Instance.CheckUpdate();
+            Assert.False(upToDate.isUpdate);
+            Assert.Equal(UpdateCheckState.None, upToDate.UpdateCheckState);
+
+            api.HoldNewestVersion(new JsonObject
+            {
+                ["versionCode"] = AppService.Instance.GetVersionCode() + 1,
+                ["versionName"] = "9.0.0.1",
+                ["downloadUrl"] = "",
+                ["updateText"] = "",
+            });
             var update = await VersionUpdateService.Instance.CheckUpdate();
-
-            Assert.False(update.isUpdate);
-            Assert.Equal(UpdateCheckState.None, update.UpdateCheckState);
+            Assert.True(update.isUpdate);
+            Assert.Equal(UpdateCheckState.Update, update.UpdateCheckState);
+            Assert.Contains("9.0.0.1", update.Msg);
         }
     }
 }
