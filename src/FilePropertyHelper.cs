@@ -197,8 +197,8 @@ namespace ValvaTo
             Type type = @enum.GetType();
             int numVal = int.Parse(Enum.Format(type, Enum.Parse(type, @enum.ToString()), "d"));
             // When several names share a value, GetEnumName picks one of them, whose description
-            // is then used.
-            FieldInfo? value = type.GetField(type.GetEnumName(numVal)!);
+            // is then used; a value with no name of its own has no field and gives the default.
+            FieldInfo? value = type.GetField(type.GetEnumName(numVal) ?? "");
             object[]? attr = value?.GetCustomAttributes(typeof(DescriptionAttribute), false);
             if (attr?.Length > 0)
             {

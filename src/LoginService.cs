@@ -223,9 +223,9 @@ namespace ValvaTo
             {
                 var errorcode = LsfNativeMethod.GetLastError();
                 LogHelper.Error($"GetST Error:{LsfNativeMethod.GetLastError()}");
-                // When ST or nickname lookup fails, the error text is returned in place of a name.
-                // It can therefore end up in the account alias.
-                return errorcode;
+                // When ST or nickname lookup fails, no name (null) is returned; the error text is
+                // only logged, so it never becomes the account alias.
+                return null;
             }
 
             string name = LsfNativeMethod.GetNickName1(REALM, ST);
@@ -233,7 +233,7 @@ namespace ValvaTo
             {
                 var errorcode = LsfNativeMethod.GetLastError();
                 LogHelper.Error($"GetNickName1 Error:{LsfNativeMethod.GetLastError()}");
-                return errorcode;
+                return null;
             }
             // Null means the lookup failed. An empty string means no nickname is set, so a prompt
             // text is returned instead.

@@ -64,8 +64,7 @@ namespace ValvaTo
         public static int Login(string realm, IntPtr parentWindow, LOGIN_CALLBACK callback, LoginOptions loginOptions)
         {
 
-            // Each string field becomes a BSTR allocated by StringToBSTR. Nothing here releases
-            // those BSTRs, so every call leaves them allocated.
+            // Each string field becomes a BSTR allocated by StringToBSTR, freed after the call.
             var loginOption = new LoginOptions_SDK();
             loginOption.Portal = loginOptions.Portal;
             loginOption.CustomPhotoFullPath = Marshal.StringToBSTR(loginOptions.CustomPhotoFullPath);
@@ -98,6 +97,8 @@ namespace ValvaTo
             // FreeHGlobal runs only if the native call returns normally. An exception thrown from
             // the native Login would leak this block.
             Marshal.FreeHGlobal(intPtr);
+            FreeBSTRs(loginOption.CustomPhotoFullPath, loginOption.LoginTxt, loginOption.RealmImg, loginOption.MainColor, loginOption.Hideqq,
+                loginOption.Hidesina, loginOption.Hidewechat, loginOption.UserType, loginOption.UAgreementTxt, loginOption.UAgreementUrl);
             return result;
         }
 
@@ -241,12 +242,10 @@ namespace ValvaTo
         public static extern int GetLoginStatusByGroup([In, MarshalAs(UnmanagedType.LPWStr)] string realm);
 
         /// <summary>
-        /// This import has no MarshalAs attributes and no CharSet, so the default marshalling
-        /// applies. For .NET 6 that default sends realm as an ANSI string, unlike the LPWStr
-        /// imports elsewhere in this class.
+        /// realm is sent as LPWStr, like the other imports in this class.
         /// </summary>
         [DllImport("LsfSdk.dll", EntryPoint = "LoginByGroup")]
-        private static extern int LoginByGroup(string realm,
+        private static extern int LoginByGroup([In, MarshalAs(UnmanagedType.LPWStr)] string realm,
          nint parentWindow,
           LOGIN_CALLBACK listener, nint loginOptions);
         /// <summary>
@@ -286,13 +285,15 @@ namespace ValvaTo
             loginOption.preserve1 = loginOptions.preserve1;
             loginOption.preserve2 = loginOptions.preserve2;
             loginOption.preserve3 = loginOptions.preserve3;
-            // The unmanaged block lives only for the native call and is freed right after it. The
-            // BSTR fields inside it are not freed.
+            // The unmanaged block and the BSTR fields inside it live only for the native call and
+            // are freed right after it.
             int dataSize = Marshal.SizeOf(typeof(LoginOptions_SDK));
             IntPtr intPtr = Marshal.AllocHGlobal(dataSize);
             Marshal.StructureToPtr(loginOption, intPtr, true);
             var result = LoginByGroup(realm, parentWindow, callback, intPtr);
             Marshal.FreeHGlobal(intPtr);
+            FreeBSTRs(loginOption.CustomPhotoFullPath, loginOption.LoginTxt, loginOption.RealmImg, loginOption.MainColor, loginOption.Hideqq,
+                loginOption.Hidesina, loginOption.Hidewechat, loginOption.UserType, loginOption.UAgreementTxt, loginOption.UAgreementUrl);
             return result;
         }
 
@@ -328,7 +329,7 @@ namespace ValvaTo
         /// <param name="usecache">是否使用本地缓存</param>
         /// <param name="groupName">LSF Client Grop AppId</param>
         [DllImport("LsfSdk.dll", EntryPoint = "GetSTByGroup")]
-        private static extern IntPtr getSTByGroup([In, MarshalAs(UnmanagedType.LPWStr)] string realm, bool usecache, string groupName);
+        private static extern IntPtr getSTByGroup([In, MarshalAs(UnmanagedType.LPWStr)] string realm, bool usecache, [In, MarshalAs(UnmanagedType.LPWStr)] string groupName);
 
         /// <summary>
         /// 获取用户LSFST
@@ -338,8 +339,7 @@ namespace ValvaTo
         /// <param name="groupName">LSF Client Grop AppId</param>
         public static string GetSTByGroup(string realm, bool usecache, string groupName)
         {
-            // groupName has no MarshalAs, so it uses default string marshalling while realm is
-            // sent as LPWStr.
+            // realm and groupName are both sent as LPWStr.
             var ptr = getSTByGroup(realm, usecache, groupName);
             var buffer = Marshal.PtrToStringAnsi(ptr);
             return buffer;
@@ -445,8 +445,8 @@ namespace ValvaTo
             loginOption.lang = half2fulloptions.lang;
             int dataSize = Marshal.SizeOf(typeof(Half2FullOptions_SDK));
             IntPtr intPtr = Marshal.AllocHGlobal(dataSize);
-            // The same ownership rule as the login wrappers applies. This struct block is freed
-            // after the call, but the BSTR fields inside it are not freed.
+            // The same ownership rule as the login wrappers applies. This struct block and the
+            // BSTR fields inside it are freed after the call.
             Marshal.StructureToPtr(loginOption, intPtr, true);
 
             // The callback delegate must stay referenced by the caller while the SDK may still
@@ -454,6 +454,8 @@ namespace ValvaTo
             // pointer.
             int result = HalfAccount2FullAccount(realm, st, parentWindow, intPtr, callback);
             Marshal.FreeHGlobal(intPtr);
+            FreeBSTRs(loginOption.CustomPhotoFullPath, loginOption.LoginTxt, loginOption.RealmImg, loginOption.MainColor,
+                loginOption.UserType, loginOption.UAgreementTxt, loginOption.UAgreementUrl);
             return result;
         }
         /// <summary>
@@ -506,7 +508,18 @@ namespace ValvaTo
             // groupName is passed as LPWStr through the extern declaration.
             int result = HalfAccount2FullAccountByGroup(realm, st, parentWindow, groupName, intPtr, callback);
             Marshal.FreeHGlobal(intPtr);
+            FreeBSTRs(loginOption.CustomPhotoFullPath, loginOption.LoginTxt, loginOption.RealmImg, loginOption.MainColor,
+                loginOption.UserType, loginOption.UAgreementTxt, loginOption.UAgreementUrl);
             return result;
+        }
+
+        /// <summary>
+        /// Frees the option strings that StringToBSTR allocated for a native call, once it returns.
+        /// </summary>
+        private static void FreeBSTRs(params IntPtr[] bstrs)
+        {
+            foreach (var bstr in bstrs)
+                Marshal.FreeBSTR(bstr);
         }
 
         /// <summary>

@@ -72,8 +72,7 @@ namespace ValvaTo
 
             for (int i = 0; i < itemCount; i++)
             {
-                // Each key and value becomes a BSTR. These are never freed, so each call leaves 2
-                // × count BSTRs allocated.
+                // Each key and value becomes a BSTR, freed once the native call returns.
                 IntPtr key = Marshal.StringToBSTR(
                     listParams[i].Item1);
                 IntPtr value = Marshal.StringToBSTR(
@@ -92,10 +91,11 @@ namespace ValvaTo
                 IntPtr it = new IntPtr(ptrToPairs.ToInt64() + Marshal.SizeOf(typeof(ParamPair)) * i);
                 Marshal.StructureToPtr(pairs[i], it, true);
             }
-            // The array block is freed after the call, so the SDK must copy any pairs it wants to
-            // keep.
+            // The array block and its strings are freed after the call, so the SDK must copy any
+            // pairs it wants to keep.
             int result = TrackEvent2(sCategory, sAction, sLabel, iValue, itemCount, ptrToPairs);
             Marshal.FreeHGlobal(ptrToPairs);
+            FreePairs(pairs);
             // The log line is written after the block is freed, and it records the result code
             // with the parameters serialized as JSON.
             LogHelper.Info($"-----ludp----Category:{sCategory}sAction:{sAction}result:{result}listParams:{JsonConvert.SerializeObject(listParams)}");
@@ -147,7 +147,20 @@ namespace ValvaTo
             }
             int result = trackEventWithCallback(sCategory, sAction, sLabel, iValue, itemCount, ptrToPairs, listener);
             Marshal.FreeHGlobal(ptrToPairs);
+            FreePairs(pairs);
             return result;
+        }
+
+        /// <summary>
+        /// Frees the key and value BSTRs of the pairs; the SDK has copied what it keeps by then.
+        /// </summary>
+        private static void FreePairs(ParamPair[] pairs)
+        {
+            foreach (var pair in pairs)
+            {
+                Marshal.FreeBSTR(pair.Key);
+                Marshal.FreeBSTR(pair.Value);
+            }
         }
 
         /// <summary>

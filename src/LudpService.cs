@@ -1,6 +1,7 @@
 using ValvaTo.Services;
 using System;
 using System.Collections.Generic;
+using System.Web;
 
 namespace ValvaTo
 {
@@ -74,11 +75,11 @@ namespace ValvaTo
             }
             else
             {
-                // A null Account interpolates to "", giving empty id and name. member is "yes"
-                // only when isMember is exactly 1, so a signed-in user whose Account is null
-                // reports "no".
-                string lenovoid = $"{AppService.Instance.Account?.evritraUserId}";
-                string username = $"{AppService.Instance.Account?.userName}";
+                // A null Account interpolates to "", giving empty id and name; both are escaped
+                // as JSON string text. member is "yes" only when isMember is exactly 1, so a
+                // signed-in user whose Account is null reports "no".
+                string lenovoid = HttpUtility.JavaScriptStringEncode($"{AppService.Instance.Account?.evritraUserId}");
+                string username = HttpUtility.JavaScriptStringEncode($"{AppService.Instance.Account?.userName}");
                 string member = AppService.Instance.Account?.isMember == 1 ? "yes" : "no";
                 json = "{\"lenovoid\":\"" + lenovoid + "\", \"username\":\"" + username + "\", \"member\":\"" + member + "\"}";
             }

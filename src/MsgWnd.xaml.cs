@@ -86,19 +86,23 @@ namespace ValvaTo
                                 System.Threading.Thread.Sleep(1000);
                                 Application.Current?.Dispatcher.Invoke(() =>
                                 {
+                                    // Taken and cleared under the lock, so a path arriving at
+                                    // that moment starts the next batch.
+                                    string[] batch;
+                                    lock (nameList)
+                                    {
+                                        batch = nameList.ToArray();
+                                        nameList.Clear();
+                                    }
                                     if (MainViewModel.Instance.VisibilityWifiConnect)
                                     {
                                         LudpService.Instance.ActionC1000("3", MainViewModel.Instance.VisibilityCosting ? "2" : "1");
-                                        MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, nameList.ToArray());
+                                        MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, batch);
                                     }
                                     else
                                     {
-                                        MainViewModel.Instance.SetMouseRight(nameList.ToArray());
+                                        MainViewModel.Instance.SetMouseRight(batch);
                                     }
-                                    // Cleared on the UI thread outside the lock, so a path
-                                    // arriving at that moment may be dropped or start a batch of
-                                    // its own.
-                                    nameList.Clear();
                                 });
                             });
                         }

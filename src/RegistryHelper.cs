@@ -38,7 +38,7 @@ namespace ValvaTo
             , Microsoft.Win32.RegistryHive registry_hive = Microsoft.Win32.RegistryHive.CurrentUser
             , Microsoft.Win32.RegistryView registry_view = Microsoft.Win32.RegistryView.Registry64)
         {
-            int value = 0;
+            int value = defaultValue;
             using (var lmRegKey = Microsoft.Win32.RegistryKey.OpenBaseKey(registry_hive, registry_view).OpenSubKey(regPath, false))
             {
                 try
@@ -90,7 +90,7 @@ namespace ValvaTo
                     {
                         // CreateSubKey makes every missing level of regPath. The key is then
                         // reopened writable before the value is set.
-                        parentKey.CreateSubKey(regPath);
+                        parentKey.CreateSubKey(regPath).Dispose();
                         using var lmRegKey2 = parentKey.OpenSubKey(regPath, true);
                         lmRegKey2.SetValue(keyProperty, value, RegistryValueKind.DWord);
                     }
@@ -119,7 +119,7 @@ namespace ValvaTo
             , Microsoft.Win32.RegistryHive registry_hive = Microsoft.Win32.RegistryHive.CurrentUser
             , Microsoft.Win32.RegistryView registry_view = Microsoft.Win32.RegistryView.Registry64)
         {
-            string value = "";
+            string value = defaultValue;
             using (RegistryKey lmRegKey = Microsoft.Win32.RegistryKey.OpenBaseKey(registry_hive, registry_view).OpenSubKey(regPath, false))
             {
                 try
@@ -128,7 +128,7 @@ namespace ValvaTo
                     {
                         // The value is converted with ToString, so a DWord such as 1 comes back as
                         // "1".
-                        value = lmRegKey.GetValue(keyProperty)?.ToString() ?? "";
+                        value = lmRegKey.GetValue(keyProperty)?.ToString() ?? defaultValue;
                         LogHelper.Info($"get regedit = " + value + ";");
                     }
                 }
@@ -167,7 +167,7 @@ namespace ValvaTo
                     }
                     else
                     {
-                        parentKey.CreateSubKey(regPath);
+                        parentKey.CreateSubKey(regPath).Dispose();
                         using var lmRegKey2 = parentKey.OpenSubKey(regPath, true);
                         lmRegKey2.SetValue(keyProperty, value, RegistryValueKind.String);
                     }

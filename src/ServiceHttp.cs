@@ -78,9 +78,9 @@ namespace ValvaTo
                 SPLASHResponse = await GetAd("SPLASH", "4015801");
                 Trace.WriteLine("----------------------GetAd---------SPLASH");
 
-                // Only errorcode is checked; the first seatbid and first bid are then read without
-                // a bounds check, so an empty list throws inside this task.
-                if (SPLASHResponse.errorcode == 0)
+                // A success without a bid counts as a failure, since the first seatbid and first
+                // bid are read below.
+                if (SPLASHResponse.errorcode == 0 && SPLASHResponse.seatbid?.Count > 0 && SPLASHResponse.seatbid[0].bid?.Count > 0)
                 {
                     Trace.WriteLine("Lenovo广告接口返回----成功----SPLASH：" + JsonConvert.SerializeObject(SPLASHResponse));
                     LogHelper.Info("Lenovo广告接口返回----成功----SPLASH：" + JsonConvert.SerializeObject(SPLASHResponse));
@@ -99,10 +99,6 @@ namespace ValvaTo
                             }
                         }
                     }
-
-                    // The file name is saved before the download starts, so the next startup looks
-                    // for this name in oldAd even if the download did not finish.
-                    File.WriteAllText(Path.Combine(ServiceSystem.AppFolder, "Json", "SPLASH.txt"), GetHttpFileName(SPLASHUrl));
 
                     // New images go to oldAd, not newAd, so a partial download never replaces the
                     // image currently shown; DownloadProgressChanged copies it across.
@@ -123,7 +119,7 @@ namespace ValvaTo
                 NATIVEResponse = await GetAd("NATIVE", "4015802");
                 Trace.WriteLine("----------------------GetAd---------NATIVE");
 
-                if (NATIVEResponse.errorcode == 0)
+                if (NATIVEResponse.errorcode == 0 && NATIVEResponse.seatbid?.Count > 0 && NATIVEResponse.seatbid[0].bid?.Count > 0)
                 {
                     Trace.WriteLine("Lenovo广告接口返回----成功----NATIVE：" + JsonConvert.SerializeObject(NATIVEResponse));
                     LogHelper.Info("Lenovo广告接口返回----成功----NATIVE：" + JsonConvert.SerializeObject(NATIVEResponse));
@@ -146,8 +142,6 @@ namespace ValvaTo
                     // path is only set after the download completes.
                     MainViewModel.Instance.NATIVEUrlTitle = NATIVEResponse.seatbid[0].bid[0].title;
                     MainViewModel.Instance.NATIVEUrlDes = NATIVEResponse.seatbid[0].bid[0].des;
-
-                    File.WriteAllText(Path.Combine(ServiceSystem.AppFolder, "Json", "NATIVE.txt"), GetHttpFileName(NATIVEUrl));
 
                     DownloadAdImage(NATIVEUrl, Path.Combine(FolderOldAd, GetHttpFileName(NATIVEUrl)), "NATIVE");
 
@@ -175,7 +169,10 @@ namespace ValvaTo
             adxSLRequest.data.slot_type = slot_type;
 
             var x = await WebApiHelper.Instance.GetAdvertisingInfo(adxSLRequest);
-            // Only the first returned slot is used; an empty result throws here.
+            // Only the first returned slot is used; no slot gives a failed answer, so the next
+            // ad is still asked for.
+            if (x == null || x.Count == 0)
+                return new ADXEvritraResponse { errorcode = -1 };
             ADXSLResponseDataItem retADXSLResponseDataItemNATIVE =x[0];
 
             //广告接口BidRequest
@@ -228,6 +225,9 @@ namespace ValvaTo
             {
                 if (isCompleted)
                 {
+                    // The file name is saved only once its image is whole, so the next startup,
+                    // which looks for this name in oldAd, never points at a missing file.
+                    File.WriteAllText(Path.Combine(ServiceSystem.AppFolder, "Json", slot_type + ".txt"), GetHttpFileName(slot_type == "SPLASH" ? SPLASHUrl : NATIVEUrl));
                     // The copy happens only while newAd holds fewer than two files, so after the
                     // startup copy from oldAd has put both images there, new downloads are not
                     // moved in during this run.

@@ -172,6 +172,14 @@ namespace ValvaTo
                                 Thread.Sleep(1000);
                                 Application.Current?.Dispatcher.Invoke(new Action(() =>
                                 {
+                                    // The batch is taken and the list cleared under the lock, so a
+                                    // name arriving meanwhile starts the next batch.
+                                    string[] batch;
+                                    lock (nameList)
+                                    {
+                                        batch = nameList.ToArray();
+                                        nameList.Clear();
+                                    }
                                     // With a Wi-Fi connection the files go to the selected device;
                                     // otherwise the names are handed to SetMouseRight.
                                     if (MainViewModel.Instance.VisibilityWifiConnect)
@@ -180,17 +188,13 @@ namespace ValvaTo
                                         //送数据]文件处理中提示开始
                                         LudpService.Instance.ActionC1000("3", !MainViewModel.Instance.VisibilityCosting ? "1" : "2");
                                         //发送文件消息
-                                        MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, nameList.ToArray());
+                                        MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, batch);
                                     }
                                     else
                                     {
                                         //WIFI没有连接时
-                                        MainViewModel.Instance.SetMouseRight(nameList.ToArray());
+                                        MainViewModel.Instance.SetMouseRight(batch);
                                     }
-                                    
-                                    // This runs on the UI thread outside the lock, while the
-                                    // socket handler may be adding names inside it.
-                                    nameList.Clear();
                                 }));
                             });
                         }

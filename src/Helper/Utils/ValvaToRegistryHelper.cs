@@ -9,13 +9,9 @@ namespace ValvaTo.Helper.Utils
         {
             get
             {
-                // Opens the current user's key for all file types (*), creating its shell subkey
-                // first if absent; each access reopens the whole chain.
-                if (Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("Classes").OpenSubKey("*").OpenSubKey("shell", true) == null)
-                {
-                    Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("Classes").OpenSubKey("*", true).CreateSubKey("shell");
-                }
-                return Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software").OpenSubKey("Classes").OpenSubKey("*").OpenSubKey("shell", true);
+                // Opens the current user's shell key for all file types (*) writable, creating it
+                // and any missing key above it; the caller closes the key it gets.
+                return Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\Classes\\*\\shell", true);
             }
         }
 
@@ -23,15 +19,16 @@ namespace ValvaTo.Helper.Utils
         {
             // An existing entry of the same name is deleted with its whole subtree, so stale
             // command keys never survive.
-            if (RegistryUserSoftwareClassesAllShell.GetSubKeyNames().Contains(keyName))
+            using var shell = RegistryUserSoftwareClassesAllShell;
+            if (shell.GetSubKeyNames().Contains(keyName))
             {
-                RegistryUserSoftwareClassesAllShell.DeleteSubKeyTree(keyName);
+                shell.DeleteSubKeyTree(keyName);
             }
-            Microsoft.Win32.RegistryKey registryKey = RegistryUserSoftwareClassesAllShell.CreateSubKey(keyName);
+            using Microsoft.Win32.RegistryKey registryKey = shell.CreateSubKey(keyName);
             // The default value is the menu text Explorer shows.
             registryKey.SetValue("", keyName);
 
-            Microsoft.Win32.RegistryKey command = registryKey.CreateSubKey("command");
+            using Microsoft.Win32.RegistryKey command = registryKey.CreateSubKey("command");
             // Explorer substitutes the clicked file's path for %1; quoting both keeps paths with
             // spaces as one argument, e.g. "C:\App\a.exe" "%1".
             command.SetValue("", "\"" + programPath + "\" \"%1\"");
@@ -40,9 +37,10 @@ namespace ValvaTo.Helper.Utils
         public static void DeleteUserContextMenu(string keyName)
         {
             // Removing an entry that does not exist does nothing.
-            if (RegistryUserSoftwareClassesAllShell.GetSubKeyNames().Contains(keyName))
+            using var shell = RegistryUserSoftwareClassesAllShell;
+            if (shell.GetSubKeyNames().Contains(keyName))
             {
-                RegistryUserSoftwareClassesAllShell.DeleteSubKeyTree(keyName);
+                shell.DeleteSubKeyTree(keyName);
             }
         }
 
@@ -71,7 +69,7 @@ namespace ValvaTo.Helper.Utils
             Microsoft.Win32.RegistryKey registryKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("directory\\shell", true);
             if (registryKey == null)
             {
-                registryKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("*\\shell");
+                registryKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey("directory\\shell");
             }
 
             Microsoft.Win32.RegistryKey item = registryKey.CreateSubKey(itemName);
