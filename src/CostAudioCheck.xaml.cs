@@ -26,6 +26,7 @@ namespace ValvaTo
             InitializeComponent();
             this.DataContext = this;
             this.Owner.LocationChanged += Owner_LocationChanged;
+            Closed += (s, e) => owner.LocationChanged -= Owner_LocationChanged;
             this.Left = this.Owner.Left - 154;
             this.Top = this.Owner.Top;
 

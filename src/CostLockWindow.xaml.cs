@@ -372,12 +372,20 @@ namespace ValvaTo
         }
         private void buttonPasswordBox_KeyUp(object sender, KeyEventArgs e)
         {
-            // Only key releases are forwarded, once per release, and only as WM_CHAR carrying the
-            // virtual-key code.
-            if (e.IsRepeat)
+            // Only Backspace, Enter and Space, which raise no TextInput, are forwarded here,
+            // once per release, as WM_CHAR: their virtual-key codes are also their characters.
+            if (e.IsRepeat || (e.Key != Key.Back && e.Key != Key.Enter && e.Key != Key.Space))
                 return;
             var code = KeyInterop.VirtualKeyFromKey(e.Key);
             SendMessage(FreelinkService.hWnd, WM_CHAR, code, 0);
+        }
+        private void buttonPasswordBox_TextInput(object sender, TextCompositionEventArgs e)
+        {
+            // Each typed character goes as WM_CHAR carrying the character itself, so case and
+            // symbols arrive as typed; the keys KeyUp forwards are left to it.
+            foreach (char c in e.Text)
+                if (!char.IsControl(c) && c != ' ')
+                    SendMessage(FreelinkService.hWnd, WM_CHAR, c, 0);
         }
         /// <summary>
         /// This does not call Win32. It routes through the SDK and always returns 1, whatever the

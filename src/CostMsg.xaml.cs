@@ -18,6 +18,7 @@ namespace ValvaTo
             InitializeComponent();
             DataContext = MainViewModel.Instance;
             owner.LocationChanged += Owner_LocationChanged;
+            Closed += (s, e) => owner.LocationChanged -= Owner_LocationChanged;
             Closed += CostMsg_Closed;
             Loaded += CostMsg_Loaded;
             // The width is copied once from the owner; only owner moves, not resizes, trigger

@@ -14,13 +14,13 @@ namespace ValvaTo
         /// These are dependency properties so templates and bindings can set them. The CLR
         /// properties below only forward to GetValue and SetValue.
         /// </summary>
-        public static readonly DependencyProperty ShowToggleButtonProperty = DependencyProperty.Register("ShowToggleButton", typeof(Visibility), typeof(QCMeunItem), new PropertyMetadata(null));
+        public static readonly DependencyProperty ShowToggleButtonProperty = DependencyProperty.Register("ShowToggleButton", typeof(Visibility), typeof(QCMeunItem), new PropertyMetadata(Visibility.Collapsed));
 
         public static readonly DependencyProperty NormalIconProperty = DependencyProperty.Register("NormalIcon", typeof(ImageSource), typeof(QCMeunItem), new PropertyMetadata(null));
 
-        public static readonly DependencyProperty ShowUpdateTagProperty = DependencyProperty.Register("ShowUpdateTag", typeof(Visibility), typeof(QCMeunItem), new PropertyMetadata(null));
+        public static readonly DependencyProperty ShowUpdateTagProperty = DependencyProperty.Register("ShowUpdateTag", typeof(Visibility), typeof(QCMeunItem), new PropertyMetadata(Visibility.Collapsed));
 
-        public static readonly DependencyProperty IsCheckProperty = DependencyProperty.Register("IsCheck", typeof(bool), typeof(QCMeunItem), new PropertyMetadata(null));
+        public static readonly DependencyProperty IsCheckProperty = DependencyProperty.Register("IsCheck", typeof(bool), typeof(QCMeunItem), new PropertyMetadata(false));
         public Visibility ShowToggleButton
         {
             get

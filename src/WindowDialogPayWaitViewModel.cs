@@ -44,6 +44,7 @@ namespace ValvaTo
             {
                 _payState = value;
                 RaisePropertyChanged(nameof(PayState));
+                RaisePropertyChanged(nameof(InProgressed));
             }
         }
         public string StateMsg

@@ -19,10 +19,12 @@ public partial class UCpngTogifSearch : UserControl
     ObservableCollection<BitmapImage> bmList;
     int index = 0;
     bool isRendering = false;
+    BackgroundWorker? worker;
     public UCpngTogifSearch()
     {
         InitializeComponent();
         this.Loaded += UCpngTogif_Loaded;
+        this.Unloaded += UCpngTogif_Unloaded;
     }
 
 
@@ -30,19 +32,25 @@ public partial class UCpngTogifSearch : UserControl
     {
         InitList();
         // Rendering fires once per display frame. The image only advances when the worker has set
-        // isRendering.
+        // isRendering. Both stop when the control is unloaded.
         CompositionTarget.Rendering += CompositionTarget_Rendering;
 
-        BackgroundWorker worker = new BackgroundWorker();
+        worker = new BackgroundWorker { WorkerSupportsCancellation = true };
         worker.DoWork += bw_DoWork;
         worker.RunWorkerAsync();
+    }
+
+    private void UCpngTogif_Unloaded(object sender, RoutedEventArgs e)
+    {
+        CompositionTarget.Rendering -= CompositionTarget_Rendering;
+        worker?.CancelAsync();
     }
 
     private void bw_DoWork(object sender, DoWorkEventArgs e)
     {
         // Sets the flag about every 29 ms, so frames change at most about 34 times per second,
         // capped by the display rate.
-        while (true)
+        while (!((BackgroundWorker)sender).CancellationPending)
         {
             isRendering = true;
             Thread.Sleep(29);

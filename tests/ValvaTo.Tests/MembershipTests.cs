@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using ValvaTo.Model;
@@ -45,6 +46,21 @@ namespace ValvaTo.Tests
             {
                 LoginService.Instance.Logout();
             }
+        }
+
+        [Fact]
+        public void The_pay_dialog_tells_its_view_when_the_payment_wait_starts_and_ends()
+        {
+            var dialog = new WindowDialogPayWaitViewModel();
+            var changed = new List<string?>();
+            dialog.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            dialog.PayState = PayState.InProgress;
+            Assert.True(dialog.InProgressed);
+            Assert.Contains(nameof(dialog.InProgressed), changed);
+            changed.Clear();
+            dialog.PayState = PayState.Wait;
+            Assert.Contains(nameof(dialog.InProgressed), changed);
         }
 
         [Fact]

@@ -203,7 +203,7 @@ namespace ValvaTo.View.EvritraSettings
             string versionCode = AppService.Instance.GetAppVersion().Split('.')[3];
             string versionName = AppService.Instance.GetAppVersion();
             string appId = "YOUR_APP_ID";
-            string queryString = "devModel=" + systemProductName + "&devId=" + blueToothMac + "&devManufactor=" + systemManufacturer + "&versionCode=" + versionCode + "&versionName=" + versionName + "&appId=" + appId;
+            string queryString = "devModel=" + Uri.EscapeDataString(systemProductName) + "&devId=" + blueToothMac + "&devManufactor=" + Uri.EscapeDataString(systemManufacturer) + "&versionCode=" + versionCode + "&versionName=" + versionName + "&appId=" + appId;
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo { FileName = "https://portal.example/app/feedback.html?" + queryString, UseShellExecute = true });
         }
         private void OnOpenUserCenter(object sender)
