@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace ValvaTo
 {
@@ -19,6 +20,11 @@ namespace ValvaTo
         /// 可竞价广告商
         /// </summary>
         public List<SeatbidItem>? seatbid { get; set; }
+        /// <summary>
+        /// A normal reply that holds a first bid (seatbid[0].bid[0]), which the ad code reads.
+        /// </summary>
+        [JsonIgnore]
+        public bool HasBid => errorcode == 0 && seatbid?.Count > 0 && seatbid[0].bid?.Count > 0;
     }
 
     public class SeatbidItem

@@ -290,7 +290,10 @@ namespace ValvaTo
                 {
                     TaskModel tmp = (TaskModel)obj;
                     Console.WriteLine("接收文件");
-                    FileTransferHelper.Instance.FileTransferResponse(tmp.TaskId, 0, SettingsPageViewModel.Instance.FileSavePath, 1);
+                    if (FileTransferHelper.Instance.FileTransferResponse(tmp.TaskId, 0, SettingsPageViewModel.Instance.FileSavePath, 1) != 0)
+                    {
+                        tmp.CurrentState = TaskState.InError;
+                    }
                 });
             }
             catch (Exception exp)
@@ -327,7 +330,13 @@ namespace ValvaTo
                 TaskModel.Progress = 0;
                 var firstFile = currentFileTransferRequestInfo.fileList.FirstOrDefault();
                 TaskModel.FirstFileName = firstFile.name + firstFile.extensionName;
-                Instance.ReviceTansferHandler(taskModel);
+                // The request waits on the transfer card for the user's 接收 (CommandReviceTansfer) or
+                // 拒绝 (CommandReject); a minimized window is brought back so the card is seen.
+                if (Application.Current.MainWindow.WindowState == WindowState.Minimized)
+                {
+                    Application.Current.MainWindow.WindowState = WindowState.Normal;
+                    Application.Current.MainWindow.Activate();
+                }
             }));
 
         }
@@ -365,7 +374,7 @@ namespace ValvaTo
         public bool TransferInit(string deviceName, int controlPort, int dataPort)
         {
             int ret = 0;
-            if (isFileTransferInit != 0)
+            if (isFileTransferInit != 1)
             {
                 try
                 {

@@ -20,6 +20,7 @@ namespace ValvaTo
         public bool IsInt { get; set; } = false;
         public bool IsWatcher { get; set; } = false;
         public bool Broadcast { get; set; } = false;
+        private Task watcherCall = Task.CompletedTask;
         private static FreelinkService mInstance = null;
         /// <summary>
         /// Lazy singleton with no locking: two threads reading it together can each create a
@@ -130,6 +131,7 @@ namespace ValvaTo
         /// <returns>valid: 1:未打开wifi， 0成功, 1失败</returns>
         public void IntWatcher(bool isWatcher)
         {
+            // Each start or stop waits for the one before, so they reach the SDK in the order asked.
             int ret = 0;
             // IsWatcher records the requested state, not the confirmed one; it changes even if the
             // native start or stop fails later.
@@ -142,7 +144,7 @@ namespace ValvaTo
                 // The native start call runs on a pool thread, so this method returns before the
                 // watcher is running. The logged ret is always 0 because it is read before the
                 // task assigns it, and the task's result is never observed.
-                Task.Factory.StartNew(() =>
+                watcherCall = watcherCall.ContinueWith(_ =>
                 {
                     ret = FreelinkPlus.SdkStartWatcher(mSdkInstance);//启动和关闭设备扫描器；每1.5S回调一次FunDeviceInfoCB(sdk本身会每5s刷新一次FunDeviceInfo)
                 });
@@ -153,9 +155,7 @@ namespace ValvaTo
                 LogHelper.Info($"SdkStopWatcher---" + ret.ToString());
                 Trace.WriteLine($"SdkStopWatcher---" + ret.ToString());
                 Console.WriteLine($"SdkStopWatcher---" + ret.ToString());
-                // Start and stop are queued independently, so a quick start followed by stop may
-                // reach the SDK in either order.
-                Task.Factory.StartNew(() =>
+                watcherCall = watcherCall.ContinueWith(_ =>
                 {
                     ret = FreelinkPlus.SdkStopWatcher(mSdkInstance);//启动和关闭设备扫描器；每1.5S回调一次FunDeviceInfoCB(sdk本身会每5s刷新一次FunDeviceInfo)
                 });
@@ -319,9 +319,9 @@ namespace ValvaTo
                             status = await bluetooth.SetStateAsync(RadioState.On);
                         }
                     }
-                    // Returns true even when access is denied or SetStateAsync reports a failure
-                    // status; true only means no exception was thrown.
-                    return true;
+                    // True only when access was allowed and, where the radio was off, switching it on
+                    // was allowed too.
+                    return status == RadioAccessStatus.Allowed;
                 }
                 catch (Exception ex)
                 {

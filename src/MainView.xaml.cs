@@ -284,12 +284,13 @@ namespace ValvaTo
                         if(i == 9)
                         {
                             Instance_EventSystemExit(null, null);
+                            canBreak = true;
                         }
                         MainViewModel.Instance.ShowWindowYesOrNo("享屏未能检测到您的电脑蓝牙设备，请检查确认。这可能是由于以下原因：\r\n1、蓝牙服务未启动\r\n2、蓝牙驱动程序问题\r\n3、硬件开关未开启\r\n4、其他系统设置问题", "重试", "退出", null, () =>
                         {
                             Instance_EventSystemExit(null, null);
-                            // Set only by the "退出" callback; choosing "重试" leaves it false and the
-                            // loop checks Bluetooth again.
+                            // Set by the "退出" callback and on the last failure; choosing "重试" leaves
+                            // it false and the loop checks Bluetooth again.
                             canBreak = true;
                         });
                         if (canBreak)
@@ -304,7 +305,11 @@ namespace ValvaTo
                 }
 
                 // The cast SDK is initialised only from the device watcher's callback, after the
-                // Bluetooth loop has ended either way.
+                // Bluetooth loop has found Bluetooth; not once exit has begun.
+                if (canBreak)
+                {
+                    return;
+                }
                 DeviceWatcherH.start(() => {
                     MainViewModel.Instance.InitCastSdk();
                 });
@@ -317,7 +322,7 @@ namespace ValvaTo
             }
         }
         //更新
-        public void CheckUpdate()
+        public async void CheckUpdate()
         {
             try
             {
@@ -326,9 +331,8 @@ namespace ValvaTo
                 // "2024-03-05" differs from "2024-03-04" so the next day prompts again.
                 if (settings.LastUpdateTime != DateTime.Today.ToString("yyyy-MM-dd") && settings.IsUpdateTip == 1)
                 {
-                    // .Result blocks the calling thread until the check finishes; from the OOBE
-                    // exit handler that is the UI thread.
-                    UpdateEventHandle isHave = VersionUpdateService.Instance.CheckUpdate().Result;
+                    // Awaited, so the UI thread that calls this is not blocked while the check runs.
+                    UpdateEventHandle isHave = await VersionUpdateService.Instance.CheckUpdate();
                     if (!isHave.isUpdate) return;
                     LudpService.Instance.ActionUP1001("2");
                     VersionUpdateService.Instance.ShowUpdateInfo(isHave);
@@ -339,9 +343,9 @@ namespace ValvaTo
                     SettingsService.Instance.SaveSettings(settings);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                LogHelper.Error("CheckUpdate:" + ex.ToString());
             }
         }
         private void MainWindow_Activated(object? sender, EventArgs e)

@@ -1008,7 +1008,7 @@ namespace ValvaTo
                                 newKeyindexs.Add(newData.newkeyindex.ToString());
                                 break;
                             case MSG_ID.Device_Pair_ERROR:
-                                LudpService.Instance.ActionL1011(SelectItem.pcAction ? "1" : "2", "BT", "Device_Pair_ERROR----25");
+                                LudpService.Instance.ActionL1011(SelectItem?.pcAction == true ? "1" : "2", "BT", "Device_Pair_ERROR----25");
                                 model = MyDeciveList.FirstOrDefault(m => m.keyindex == newData.keyindex.ToString());
                                 if (model == null)
                                 {
@@ -1610,7 +1610,10 @@ namespace ValvaTo
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LogHelper.Error("TimerLoopDevice:" + ex.ToString());
+            }
             finally
             {
                 tmCheckOfflineDevice.Start();
@@ -2378,8 +2381,8 @@ namespace ValvaTo
 
             CommandMemberHandler(null);
 
-            //上报
-            if (ServiceHttp.NATIVEResponse.seatbid[0].bid[0].ad_close_tracks != null)
+            //上报 (only a fetched bid has trackers)
+            if (ServiceHttp.NATIVEResponse.HasBid && ServiceHttp.NATIVEResponse.seatbid[0].bid[0].ad_close_tracks != null)
             {
                 foreach (string item in ServiceHttp.NATIVEResponse.seatbid[0].bid[0].ad_close_tracks)
                 {
@@ -2416,7 +2419,7 @@ namespace ValvaTo
 
         private void CommandAdxSPLASLinkHandler(object obj)
         {
-            if (ServiceHttp.SPLASHResponse.errorcode != 0)
+            if (!ServiceHttp.SPLASHResponse.HasBid)
             {
                 return;
             }
@@ -2464,7 +2467,7 @@ namespace ValvaTo
 
         private void CommandAdxNATIVELinkHandler(object obj)
         {
-            if (ServiceHttp.NATIVEResponse.errorcode != 0)
+            if (!ServiceHttp.NATIVEResponse.HasBid)
             {
                 return;
             }

@@ -80,7 +80,7 @@ namespace ValvaTo
 
                 // A success without a bid counts as a failure, since the first seatbid and first
                 // bid are read below.
-                if (SPLASHResponse.errorcode == 0 && SPLASHResponse.seatbid?.Count > 0 && SPLASHResponse.seatbid[0].bid?.Count > 0)
+                if (SPLASHResponse.HasBid)
                 {
                     Trace.WriteLine("Lenovo广告接口返回----成功----SPLASH：" + JsonConvert.SerializeObject(SPLASHResponse));
                     LogHelper.Info("Lenovo广告接口返回----成功----SPLASH：" + JsonConvert.SerializeObject(SPLASHResponse));
@@ -119,7 +119,7 @@ namespace ValvaTo
                 NATIVEResponse = await GetAd("NATIVE", "4015802");
                 Trace.WriteLine("----------------------GetAd---------NATIVE");
 
-                if (NATIVEResponse.errorcode == 0 && NATIVEResponse.seatbid?.Count > 0 && NATIVEResponse.seatbid[0].bid?.Count > 0)
+                if (NATIVEResponse.HasBid)
                 {
                     Trace.WriteLine("Lenovo广告接口返回----成功----NATIVE：" + JsonConvert.SerializeObject(NATIVEResponse));
                     LogHelper.Info("Lenovo广告接口返回----成功----NATIVE：" + JsonConvert.SerializeObject(NATIVEResponse));

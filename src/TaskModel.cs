@@ -558,9 +558,12 @@ namespace ValvaTo
                     // 保留20个字节
                     if (bytes.Length > 20)
                     {
-                        // Math.Min keeps Substring in range when a name is over 20 bytes but under
-                        // 20 characters.
-                        return deviceName.Substring(0, Math.Min(20, deviceName.Length)) + "...";
+                        // The longest start of the name that fits in 20 bytes, so a name of
+                        // multi-byte characters is cut too.
+                        int length = Math.Min(20, deviceName.Length);
+                        while (Encoding.UTF8.GetByteCount(deviceName.Substring(0, length)) > 20)
+                            length--;
+                        return deviceName.Substring(0, length) + "...";
                     }
                     else
                         return deviceName;
@@ -652,7 +655,7 @@ namespace ValvaTo
                             {
                                 var fileTransferString = System.Text.Encoding.Unicode.GetString(availableBytes);
                                 var model = JsonHelper.FromJson<FileTransferTask>(fileTransferString);
-                                if (model.requestInfo.fileList != null)
+                                if (model.requestInfo.fileList?.Count > 0)
                                 {
                                     // Worked example: files of 3 MB and 512 KB give 3,145,728 +
                                     // 524,288 = 3,670,016 bytes.
@@ -683,7 +686,7 @@ namespace ValvaTo
                             else
                             {
                                 //检查文件目录GetTask发生错误
-
+                                LogHelper.Error($"GetTask {taskState.taskId} 失败: {res}");
                             }
                         }
                         break;
@@ -870,19 +873,24 @@ namespace ValvaTo
                                 // old total. For example, 5 files with 3 in f_TransferDone give
                                 // ErrorCount = 2.
                                 ErrorCount = 0;
-                                foreach (var file in model.requestInfo.fileList)
+                                // As at CheckLocalFileInfo, a task without a file list leaves
+                                // FileCount as it was.
+                                if (model.requestInfo.fileList != null)
                                 {
-                                    if (file.stat != FileState.f_TransferDone)
-                                    { ErrorCount++; }
+                                    foreach (var file in model.requestInfo.fileList)
+                                    {
+                                        if (file.stat != FileState.f_TransferDone)
+                                        { ErrorCount++; }
+                                    }
+                                    // FileCount is overwritten with the number of failed files, so
+                                    // from here the UI shows how many files failed, not the total.
+                                    FileCount = ErrorCount;
                                 }
-                                // FileCount is overwritten with the number of failed files, so
-                                // from here the UI shows how many files failed, not the total.
-                                FileCount = ErrorCount;
                             }
                             else
                             {
                                 //检查文件目录GetTask发生错误
-
+                                LogHelper.Error($"GetTask {taskState.taskId} 失败: {res}");
                             }
 
 
