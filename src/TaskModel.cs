@@ -655,7 +655,7 @@ namespace ValvaTo
                             {
                                 var fileTransferString = System.Text.Encoding.Unicode.GetString(availableBytes);
                                 var model = JsonHelper.FromJson<FileTransferTask>(fileTransferString);
-                                if (model.requestInfo.fileList?.Count > 0)
+                                if (model.requestInfo.fileList != null)
                                 {
                                     // Worked example: files of 3 MB and 512 KB give 3,145,728 +
                                     // 524,288 = 3,670,016 bytes.
