@@ -227,9 +227,9 @@ namespace ValvaTo
                 while (true)
                 {
                     Thread.Sleep(5000);
-                    bool flag = NetworkInterfaceHelper.IsWiFiDirectUp();
-                    LogHelper.Info("---IsWiFiDirectUp---------" + flag);
-                    if (!flag)
+                    bool isWiFiDirectUp = NetworkInterfaceHelper.IsWiFiDirectUp();
+                    LogHelper.Info("---IsWiFiDirectUp---------" + isWiFiDirectUp);
+                    if (!isWiFiDirectUp)
                     {
                         FreelinkService.Instance.SdkStartAP();
                     }
@@ -2040,7 +2040,7 @@ namespace ValvaTo
         /// <returns></returns>
         private bool CheckIsShareFileTransfer()
         {
-            bool flag = false;
+            bool isTransferring = false;
             if (MyDeciveList != null && MyDeciveList.Any())
             {
                 foreach (var item in MyDeciveList)
@@ -2049,11 +2049,11 @@ namespace ValvaTo
                     if (item.taskmodel != null
                         && Convert.ToInt32(item.taskmodel.CurrentState) < 7)
                     {
-                        flag = true;
+                        isTransferring = true;
                     }
                 }
             }
-            return flag;
+            return isTransferring;
         }
 
         private void CommandSocketConnectionHandler(object obj)
@@ -2891,7 +2891,7 @@ namespace ValvaTo
         /// 切换投屏状态
         /// </summary>
         /// <param name="cost"></param>
-        public void VisibilityCostingHandler(bool cost, MSG_ID mSG_ID)
+        public void VisibilityCostingHandler(bool cost, MSG_ID msgId)
         {
             VisibilityCosting = cost;
             if (VisibilityCosting)
@@ -2903,7 +2903,7 @@ namespace ValvaTo
                 if (SelectItem != null)
                 {
                     SelectItem.IsCosting = true;
-                    SelectItem.paireStatue = (int)mSG_ID;
+                    SelectItem.paireStatue = (int)msgId;
                 }
             }
             else
@@ -2928,7 +2928,7 @@ namespace ValvaTo
                     }
                     else
                     {
-                        SelectItem.paireStatue = (int)mSG_ID;
+                        SelectItem.paireStatue = (int)msgId;
                     }
                     SelectItem.endtime = System.DateTime.Now;
                 }
