@@ -1580,10 +1580,9 @@ namespace ValvaTo
                 }
                 foreach (var item in dicNeedRemove.Keys)
                 {
-                    DateTime existD;
                     // Keys are collected first and removed afterwards, so the dictionary is not
                     // modified while the loop above walks it.
-                    dicLastReceiveAdvertisement.TryRemove(item, out existD);
+                    dicLastReceiveAdvertisement.TryRemove(item, out _);
 
                     var keyindex = newKeyindexs.FirstOrDefault(m => m == item);
                     if (keyindex != null)
@@ -1603,8 +1602,7 @@ namespace ValvaTo
                         }
                         Application.Current?.Dispatcher.Invoke(() =>
                         {
-                            string astr = JsonConvert.SerializeObject(myModel);
-                            LogHelper.Info("-------------------------------------------remove--device-------" + astr);
+                            LogHelper.Info("-------------------------------------------remove--device-------" + JsonConvert.SerializeObject(myModel));
                             MyDeciveList.Remove(myModel);
                         });
                     }
@@ -1653,8 +1651,7 @@ namespace ValvaTo
                     return;
                 }
 
-                var astr = JsonConvert.SerializeObject(newModel);
-                LogHelper.Info("----------------------------------------------add--device-------" + astr);
+                LogHelper.Info("----------------------------------------------add--device-------" + JsonConvert.SerializeObject(newModel));
 
                 string keyindex = ServiceJson.GetDeviceKeyIndex();
                 // A device discovered while a PC-started connection is pending (status 1003) gets
@@ -3032,8 +3029,7 @@ namespace ValvaTo
         {
             int ret = await Task.Run(() =>
             {
-                int ret1 = FreelinkService.Instance.SdkStartAP();
-                return ret1;
+                return FreelinkService.Instance.SdkStartAP();
             });
             Trace.WriteLine("----SdkStartAP---ret:" + ret);
             LogHelper.Info("----SdkStartAP---ret:" + ret);
@@ -3235,14 +3231,14 @@ namespace ValvaTo
             // for 3 s, another call with 3 after 2 s hides it about 3 s after that second call.
             if (VisibilityTost == false)
             {
-                Task.Run(new Action(() => {
+                Task.Run(() => {
                     while (this.TostCountdown > 0)
                     {
                         Thread.Sleep(1000);
                         this.TostCountdown--;
                     }
                     VisibilityTost = false;
-                }));
+                });
             }
 
             VisibilityTost = true;
