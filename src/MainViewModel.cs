@@ -774,7 +774,7 @@ namespace ValvaTo
                     // as their owner. VisibilityCostingHandler parks it there again when casting
                     // ends.
                     costWindow = new CostWindow();
-                    costWindow.Left = 5000;
+                    costWindow.Left = ServiceSystem.COSTWINDOWLEFT;
                     costWindow.Show();
                 });
 
@@ -2936,7 +2936,7 @@ namespace ValvaTo
                 // so the next cast does not start minimised.
                 costWindow.WindowState = WindowState.Normal;
                 EventStartCostWorkingArea?.Invoke(this, false);
-                costWindow.Left = 5000;
+                costWindow.Left = ServiceSystem.COSTWINDOWLEFT;
                 costWindow.ShowInTaskbar = false;
             }
         }
