@@ -203,7 +203,7 @@ namespace ValvaTo
             // The handler hops to a pool thread and straight back to the dispatcher, so the
             // watcher change runs after the state-change handler returns rather than inside it.
             Task.Run(() => {
-                Application.Current?.Dispatcher.Invoke((Action)(() =>
+                Application.Current?.Dispatcher.Invoke(() =>
                 {
                     if (WindowState == System.Windows.WindowState.Minimized)
                     {
@@ -220,7 +220,7 @@ namespace ValvaTo
                         // 显示时恢复蓝牙连接监控
                         FreelinkService.Instance.IntWatcher(true);
                     }
-                }));
+                });
             });
         }
 
@@ -389,7 +389,6 @@ namespace ValvaTo
                     MainViewModel.Instance.TransFileTost();
                     return;
                 }
-                FrameworkElement? elementOri = e.OriginalSource as FrameworkElement;
                 bool IsFilterFile = false;
                 bool IsFilterDic = false;
                 string[]? strs = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
@@ -430,7 +429,7 @@ namespace ValvaTo
                 //开始传输任务
                 MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem,strs);
                 //设置进度不显示
-                ((UIElement)butUpFile).IsHitTestVisible = true;
+                butUpFile.IsHitTestVisible = true;
                 butUpFile.Content = "点击上传";
                 textUpFile.Visibility = Visibility.Visible;
                 borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#C3D0FF"));
@@ -444,17 +443,17 @@ namespace ValvaTo
 
         private void gridFileBG_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ((System.Windows.Shapes.Rectangle)borderDrop).Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#335EFF"));
+            borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#335EFF"));
         }
 
         private void gridFileBG_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ((System.Windows.Shapes.Rectangle)borderDrop).Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#C3D0FF"));
+            borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#C3D0FF"));
         }
 
         private void borderDrop_DragOver(object sender, DragEventArgs e)
         {
-            ((UIElement)butUpFile).IsHitTestVisible = false;
+            butUpFile.IsHitTestVisible = false;
             butUpFile.Content = "拖到此处发送文件";
             textUpFile.Visibility = Visibility.Collapsed;
             borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#335EFF"));
@@ -463,7 +462,7 @@ namespace ValvaTo
 
         private void Border_DragLeave(object sender, DragEventArgs e)
         {
-            ((UIElement)butUpFile).IsHitTestVisible = true;
+            butUpFile.IsHitTestVisible = true;
             butUpFile.Content = "点击上传";
             textUpFile.Visibility = Visibility.Visible;
             borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#C3D0FF"));
