@@ -168,7 +168,7 @@ namespace ValvaTo
                 case WinMsg.WM_DROPFILES:
                     //文件拖拽获取文件地址
                     uint length = NativeMethods.DragQueryFile(wParam, uint.MaxValue, null, 0);
-                    string[] ss = new string[length];
+                    string[] filePaths = new string[length];
                     for (uint i = 0; i < length; i++)
                     {
                         // 260 is the classic MAX_PATH; a longer path is truncated to the buffer.
@@ -177,7 +177,7 @@ namespace ValvaTo
                         // A zero result leaves that slot null, so the array passed on may contain
                         // null entries.
                         if (result != 0)
-                            ss[i] = sb.ToString();
+                            filePaths[i] = sb.ToString();
                     }
                     NativeMethods.DragQueryPoint(wParam, out Win32Point p);
                     // DragFinish frees the drop handle and must come after every DragQueryFile and
@@ -187,7 +187,7 @@ namespace ValvaTo
                     // is still released above.
                     if (MainViewModel.Instance.VisibilityWifiConnect)
                     {
-                        MainViewModel.Instance.DropFiles(ss);
+                        MainViewModel.Instance.DropFiles(filePaths);
                     }            
                     break;
             }
