@@ -97,7 +97,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             // The event action is the enum member's name via ToString, so LudpActionType.L1009 is
             // sent as "L1009". Renaming an enum member changes the name reported for that event.
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventError(string sCategory, LudpActionType actionType, string errorStr)
@@ -105,7 +105,7 @@ namespace ValvaTo
             List<Tuple<string, string>> json = new List<Tuple<string, string>>();
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("error", errorStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventType(string sCategory, LudpActionType actionType, string typeStr)
@@ -113,7 +113,7 @@ namespace ValvaTo
             List<Tuple<string, string>> json = new List<Tuple<string, string>>();
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("type", typeStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventSource(string sCategory, LudpActionType actionType, string sourceStr)
@@ -121,7 +121,7 @@ namespace ValvaTo
             List<Tuple<string, string>> json = new List<Tuple<string, string>>();
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("source", sourceStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventSourceType(string sCategory, LudpActionType actionType, string sourceStr, string typeStr)
@@ -130,7 +130,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("source", sourceStr));
             json.Add(new Tuple<string, string>("type", typeStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventFrom(string sCategory, LudpActionType actionType, string formStr)
@@ -138,7 +138,7 @@ namespace ValvaTo
             List<Tuple<string, string>> json = new List<Tuple<string, string>>();
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("from", formStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("type", typeStr));
             json.Add(new Tuple<string, string>("from", formStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("from", formStr));
             json.Add(new Tuple<string, string>("type", typeStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("from", formStr));
             json.Add(new Tuple<string, string>("type", typeStr));
             json.Add(new Tuple<string, string>("error", errorStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventStatus(string sCategory, LudpActionType actionType, string statusStr)
@@ -183,7 +183,7 @@ namespace ValvaTo
             List<Tuple<string, string>> json = new List<Tuple<string, string>>();
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("status", statusStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         private void TrackEventTypeStatus(string sCategory, LudpActionType actionType, string typeStr, string statusStr)
@@ -192,7 +192,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("type", typeStr));
             json.Add(new Tuple<string, string>("status", statusStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace ValvaTo
             json.Add(new Tuple<string, string>("evritra_id_info", EvritraInfoJsonData()));
             json.Add(new Tuple<string, string>("appState", appStateStr));
             json.Add(new Tuple<string, string>("status", statusStr));
-            int iRetCode = LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
+            LudpNativeMethods.TrackEvent(sCategory, actionType.ToString(), "", 0, json);
         }
 
 
