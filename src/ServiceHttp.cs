@@ -168,32 +168,32 @@ namespace ValvaTo
             adxSLRequest.data = new ADXSLRequestSlotType();
             adxSLRequest.data.slot_type = slot_type;
 
-            var x = await WebApiHelper.Instance.GetAdvertisingInfo(adxSLRequest);
+            var slots = await WebApiHelper.Instance.GetAdvertisingInfo(adxSLRequest);
             // Only the first returned slot is used; no slot gives a failed answer, so the next
             // ad is still asked for.
-            if (x == null || x.Count == 0)
+            if (slots == null || slots.Count == 0)
                 return new ADXEvritraResponse { errorcode = -1 };
-            ADXSLResponseDataItem retADXSLResponseDataItemNATIVE =x[0];
+            ADXSLResponseDataItem slot =slots[0];
 
             //广告接口BidRequest
             //imp槽位
-            ADXEvritraRequest advEvritraRequestNATIVE = new ADXEvritraRequest();
-            ImpItem impNATIVE = new ImpItem { 
-                id= retADXSLResponseDataItemNATIVE.id,
-                slot_id = retADXSLResponseDataItemNATIVE.slotId, 
-                slot_type= retADXSLResponseDataItemNATIVE.slotType, 
-                bid_floor= retADXSLResponseDataItemNATIVE.bidFloor, 
-                w= retADXSLResponseDataItemNATIVE.w, 
-                h= retADXSLResponseDataItemNATIVE.h, 
+            ADXEvritraRequest adRequest = new ADXEvritraRequest();
+            ImpItem imp = new ImpItem { 
+                id= slot.id,
+                slot_id = slot.slotId, 
+                slot_type= slot.slotType, 
+                bid_floor= slot.bidFloor, 
+                w= slot.w, 
+                h= slot.h, 
             };
-            advEvritraRequestNATIVE.imp.Add(impNATIVE);
+            adRequest.imp.Add(imp);
             // A fresh GUID per request gives each bid request a unique id.
-            advEvritraRequestNATIVE.id = Guid.NewGuid().ToString();
+            adRequest.id = Guid.NewGuid().ToString();
 
             //站点id
-            advEvritraRequestNATIVE.site.id = retADXSLResponseDataItemNATIVE.evritraAppId;
+            adRequest.site.id = slot.evritraAppId;
             //获取广告返回
-            return await WebApiHelper.Instance.GetAdFromEvritra(advEvritraRequestNATIVE);
+            return await WebApiHelper.Instance.GetAdFromEvritra(adRequest);
         }
 
         /// <summary>
@@ -261,8 +261,7 @@ namespace ValvaTo
         public static string GetHttpFileName(string httpUrl)
         {
             var u = new Uri(httpUrl);
-            string fileName = u.Segments[u.Segments.Length - 1];
-            return fileName;
+            return u.Segments[u.Segments.Length - 1];
         }
         /// <summary>
         /// 上传曝光点击事件
