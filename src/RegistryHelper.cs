@@ -45,9 +45,9 @@ namespace ValvaTo
                 {
                     if (lmRegKey is not null)
                     {
-                        var str1 = lmRegKey.GetValue(keyProperty)?.ToString() ?? "";
-                        LogHelper.Info($"get regedit keyProperty: {keyProperty}, value = {str1};");
-                        if (!int.TryParse(str1, out value))
+                        var text = lmRegKey.GetValue(keyProperty)?.ToString() ?? "";
+                        LogHelper.Info($"get regedit keyProperty: {keyProperty}, value = {text};");
+                        if (!int.TryParse(text, out value))
                         {
                             value = defaultValue;
                         }
@@ -234,8 +234,7 @@ namespace ValvaTo
         public static int GetUCAgment()
         {
             // Raw integer round-trip; no range is enforced here.
-            var res = getRegistryByInt(configsPath, fsUCAgment, 0);
-            return res;
+            return getRegistryByInt(configsPath, fsUCAgment, 0);
         }
 
         /// <summary>
@@ -301,8 +300,7 @@ namespace ValvaTo
         {
             // Returns the raw number. SetThemesType writes only 0 or 1, with 1 meaning dark. Other
             // numbers can still arrive through SetRegistryForInt.
-            var res = getRegistryByInt(configsPath, fsThemes, 0);
-            return res;
+            return getRegistryByInt(configsPath, fsThemes, 0);
         }
 
         /// <summary>
@@ -325,8 +323,7 @@ namespace ValvaTo
         {
             // Returns the raw number. SetLanguageType writes only 0 or 1, with 1 when isCN is
             // true.
-            var res = getRegistryByInt(configsPath, fsLangrage, 0);
-            return res;
+            return getRegistryByInt(configsPath, fsLangrage, 0);
         }
 
         /// <summary>
@@ -348,8 +345,7 @@ namespace ValvaTo
         {
             // Reads a value by name under configsPath; this works for any key name, not only the
             // constants above.
-            string value = getRegistryByString(configsPath, key, defaultValue);
-            return value;
+            return getRegistryByString(configsPath, key, defaultValue);
         }
 
         /// <summary>
@@ -368,8 +364,7 @@ namespace ValvaTo
         /// <returns>int</returns>
         public static int GetRegistryForInt(string key, int defaultValue = 0)
         {
-            int value = getRegistryByInt(configsPath, key, defaultValue);
-            return value;
+            return getRegistryByInt(configsPath, key, defaultValue);
         }
 
         /// <summary>
