@@ -20,7 +20,7 @@ public static class AppConfigHelper
             try
             {
                 var isrc = Convert.ToInt32(ConfigurationManager.AppSettings["IsRC"]);
-                return isrc == 1 ? true : false;
+                return isrc == 1;
             }
             catch
             {
@@ -39,8 +39,8 @@ public static class AppConfigHelper
             try
             {
                 // A missing key makes ToString throw on null, so the catch then gives false.
-                var isrc = ConfigurationManager.AppSettings["showTestView"].ToString();
-                return isrc == "1" ? true : false;
+                var showTestView = ConfigurationManager.AppSettings["showTestView"].ToString();
+                return showTestView == "1";
             }
             catch
             {
@@ -55,9 +55,9 @@ public static class AppConfigHelper
         {
             try
             {
-                var isrc = Convert.ToInt32(ConfigurationManager.AppSettings["DeviceHeartbeat"]);
+                var heartbeat = Convert.ToInt32(ConfigurationManager.AppSettings["DeviceHeartbeat"]);
                 // A missing key converts to 0, so values below 1 and parse failures all become 15.
-                return isrc < 1 ? 15 : isrc;
+                return heartbeat < 1 ? 15 : heartbeat;
             }
             catch
             {
