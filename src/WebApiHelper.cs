@@ -110,12 +110,11 @@ namespace ValvaTo
             var api = RestService.For<IEvritraApi>(apiUrl);
             var jsonData = info.ToJson();
             LogHelper.Info("从Lenovo服务器获取广告信息----jsonData：" + jsonData);
-            var responseResult = await api.GetAd(info.ToJson());
+            var responseResult = await api.GetAd(jsonData);
             Trace.WriteLine(responseResult);
             // The partner reply is not wrapped in ApiResultDto, so it is parsed straight into the
             // target type.
-            var convertTarget =  responseResult.FromJson<ADXEvritraResponse?>();
-            return convertTarget;
+            return responseResult.FromJson<ADXEvritraResponse?>();
         }
 
         #endregion
@@ -190,11 +189,11 @@ namespace ValvaTo
         /// <summary>
         /// 检查软件升级
         /// </summary>
-        public async Task<VersionUpdateInfo?> GetAppUpdate(AccountDto userName)
+        public async Task<VersionUpdateInfo?> GetAppUpdate(AccountDto account)
         {
             var apiUrl = _apiServerUrl;
             var api = RestService.For<IUpdateApi>(apiUrl);
-            var responseResult = await api.GetAppUpdate(GetDefaultSendDto(userName).ToJson());
+            var responseResult = await api.GetAppUpdate(GetDefaultSendDto(account).ToJson());
             return ConvertTarget<VersionUpdateInfo?>(responseResult);
         }
 
