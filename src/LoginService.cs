@@ -249,7 +249,7 @@ namespace ValvaTo
         /// </summary>
         public void OpenUserCenter()
         {
-            int result = LsfNativeMethod.OpenUserCenter();
+            LsfNativeMethod.OpenUserCenter();
         }
 
         /// <summary>

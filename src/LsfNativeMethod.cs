@@ -576,8 +576,7 @@ namespace ValvaTo
         /// </summary>
         public static int RegisterCallback1(REGISTER_CALLBACK register_callback)
         {
-            var result = RegisterCallback(register_callback);
-            return result;
+            return RegisterCallback(register_callback);
         }
     }
 }

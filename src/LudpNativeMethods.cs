@@ -257,8 +257,7 @@ namespace ValvaTo
         /// </summary>
         public static int SetCertSN(string sn1, string sn2)
         {
-            var retValue = setCertSN(sn1, sn2);
-            return retValue;
+            return setCertSN(sn1, sn2);
         }
     }
 }
