@@ -15,8 +15,7 @@ namespace ValvaTo.Helper.Utils
         {
             Wind = wind;
             DragPoint = dragPoint;
-            ProcId =
-            procId;
+            ProcId = procId;
         }
     }
 }
