@@ -41,7 +41,7 @@ namespace ValvaTo
             owner.Activated += IndicatorWnd_Activated;
             owner.SizeChanged += Owner_SizeChanged;
             owner.LocationChanged += Owner_LocationChanged;
-            Loaded += IndicatorWnd_Loaded;
+            Loaded += CostLockWindow_Loaded;
             MainViewModel.Instance.EventScreenLock += Instance_EventScreenLock;
             MainViewModel.Instance.EventSocketActiveError += Instance_EventSocketActiveError;
             MainViewModel.Instance.EventSocketActiveOk += Instance_EventSocketActiveOk;
@@ -179,7 +179,7 @@ namespace ValvaTo
             });
         }
 
-        private void IndicatorWnd_Loaded(object sender, RoutedEventArgs e)
+        private void CostLockWindow_Loaded(object sender, RoutedEventArgs e)
         {
             EventAggregator.Instance.Subscribe(this, "ShowCostHidEventArgs");
             EventAggregator.Instance.Subscribe(this, "ShowBLEViewEvent");
@@ -257,9 +257,9 @@ namespace ValvaTo
             {
             }
             // Runs on a worker so the one-second wait below doesn't block the UI thread.
-            Task.Run(gr);
+            Task.Run(ShowPasswordPageAndGoHome);
         }
-        private void gr()
+        private void ShowPasswordPageAndGoHome()
         {
             // The password page and SdkOnHome wait one second after the Space press has been sent.
             Thread.Sleep(1000);
