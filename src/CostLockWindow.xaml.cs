@@ -394,8 +394,7 @@ namespace ValvaTo
         public static int SendMessage(nint hWnd, int Msg, nint wParam, nint lParam)
         {
             FreelinkService.Instance.SdkSendUiMsg(hWnd, Msg, (int)wParam, (int)lParam);
-            var result = 1;
-            return result;
+            return 1;
         }
         /// <summary>
         /// 关闭操作窗口
