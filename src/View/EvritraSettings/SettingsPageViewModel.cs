@@ -286,7 +286,7 @@ namespace ValvaTo.View.EvritraSettings
                 {
                     windowDialog.Close();
                 };
-                bool? dialogresult = windowDialog.ShowShadeDialog();
+                windowDialog.ShowShadeDialog();
                 // Logged whether or not the user confirmed.
                 LudpService.Instance.ActionS1002();
                 // A false result means the user declined, so the session is left untouched.
