@@ -163,7 +163,7 @@ namespace ValvaTo
             {
                 // The old dictionary is found only by this exact source path, so a dictionary
                 // merged under another path stays in place alongside the new one.
-                string requestedCulture_old = string.Format($"/ValvaTo;component/Localization/{CurrentLanguage}/LanguageToUI.xaml");
+                string requestedCulture_old = $"/ValvaTo;component/Localization/{CurrentLanguage}/LanguageToUI.xaml";
                 ResourceDictionary? resourceDictionary_old = dictionaryList.FirstOrDefault(d => d.Source.OriginalString.Equals(requestedCulture_old));
                 if (resourceDictionary_old != null)
                 {
