@@ -41,7 +41,7 @@ namespace ValvaTo
             owner.Activated += IndicatorWnd_Activated;
             owner.SizeChanged += Owner_SizeChanged;
             owner.LocationChanged += Owner_LocationChanged;
-            Loaded += IndicatorWnd_Loaded;
+            Loaded += CostLockWindow_Loaded;
             MainViewModel.Instance.EventScreenLock += Instance_EventScreenLock;
             MainViewModel.Instance.EventSocketActiveError += Instance_EventSocketActiveError;
             MainViewModel.Instance.EventSocketActiveOk += Instance_EventSocketActiveOk;
@@ -179,7 +179,7 @@ namespace ValvaTo
             });
         }
 
-        private void IndicatorWnd_Loaded(object sender, RoutedEventArgs e)
+        private void CostLockWindow_Loaded(object sender, RoutedEventArgs e)
         {
             EventAggregator.Instance.Subscribe(this, "ShowCostHidEventArgs");
             EventAggregator.Instance.Subscribe(this, "ShowBLEViewEvent");
@@ -257,9 +257,9 @@ namespace ValvaTo
             {
             }
             // Runs on a worker so the one-second wait below doesn't block the UI thread.
-            Task.Run(gr);
+            Task.Run(ShowPasswordPageAndGoHome);
         }
-        private void gr()
+        private void ShowPasswordPageAndGoHome()
         {
             // The password page and SdkOnHome wait one second after the Space press has been sent.
             Thread.Sleep(1000);
@@ -394,8 +394,7 @@ namespace ValvaTo
         public static int SendMessage(nint hWnd, int Msg, nint wParam, nint lParam)
         {
             FreelinkService.Instance.SdkSendUiMsg(hWnd, Msg, (int)wParam, (int)lParam);
-            var result = 1;
-            return result;
+            return 1;
         }
         /// <summary>
         /// 关闭操作窗口
