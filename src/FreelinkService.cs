@@ -73,7 +73,7 @@ namespace ValvaTo
         /// <returns>支持 0不支持</returns>
         public int GetIsBleSurpport()
         {
-            return FreelinkPlus.SdkGetIsBleSurpport(mSdkInstance); ;
+            return FreelinkPlus.SdkGetIsBleSurpport(mSdkInstance);
         }
 
         /// <summary>
@@ -120,8 +120,7 @@ namespace ValvaTo
             Console.WriteLine("SdkDestorySmlInterface---");
             // mSdkInstance is not reset afterwards, and IsInt stays true, so later calls still
             // pass the old handle and init cannot run again.
-            int ret = FreelinkPlus.SdkDestorySmlInterface(mSdkInstance);//销毁SDK interface;
-            return ret;
+            return FreelinkPlus.SdkDestorySmlInterface(mSdkInstance);//销毁SDK interface;
         }
 
 
@@ -677,8 +676,7 @@ namespace ValvaTo
             Trace.WriteLine($"send--to---SDK---------SdkGetDriverState({type})");
             Console.WriteLine($"send--to---SDK---------SdkGetDriverState({type})");
             LogHelper.Info($"send--to---SDK---------SdkGetDriverState({type})");
-            int state = FreelinkPlus.SdkGetDriverState(mSdkInstance, type);
-            return state ;
+            return FreelinkPlus.SdkGetDriverState(mSdkInstance, type);
         }
 
         #endregion
