@@ -181,7 +181,6 @@ namespace ValvaTo
         }
         public void TransferDoneHanler(object obj)
         {
-            TaskModel tmp = (TaskModel)obj;
             System.Diagnostics.Process.Start("Explorer.exe", SettingsPageViewModel.Instance.FileSavePath);
         }
         //查看文件打开
