@@ -715,7 +715,7 @@ namespace ValvaTo
                             this.TaskStateMsg = "";
                             TaskStateForeground = "#1A6BFC";
                             // This writes the field directly, so no change notification is raised
-                            // for it here. The line at 599 already raised the same colour.
+                            // for it here. The start of SetMsg already raised the same colour.
                             progressBarForeground = "#1A6BFC";
                             this.TaskStateVisibility = System.Windows.Visibility.Collapsed;
                             this.TransferRateVisibility = System.Windows.Visibility.Visible;
