@@ -1087,7 +1087,7 @@ namespace ValvaTo
                                 HideMainView();
                                 CloseWindowYes();
                                 SelectItem.starttime = DateTime.Now;
-                                VisibilityIsIOS = SelectItem.devicetype == 1 ? true : false;
+                                VisibilityIsIOS = SelectItem.devicetype == 1;
                                 // The screen size comes from the same JSON message, deserialized a
                                 // second time as DeviceScreenInfo.
                                 EventDeviceScreenInfoRefreshed?.Invoke(this, JsonConvert.DeserializeObject<DeviceScreenInfo>(jsonData));
@@ -3769,10 +3769,10 @@ namespace ValvaTo
             SDKMsgInfo newData = JsonConvert.DeserializeObject<SDKMsgInfo>(beginPhoneCastEvent.jsonData);
             // Both flags are true only when the message field equals 1; any other value, including
             // a missing one, gives false.
-            HasPassword = (newData.hasPassword == 1 ? true : false);
+            HasPassword = newData.hasPassword == 1;
             // IsPaire is true only for paire == 1; RefreshBLEState then updates the icons that
             // depend on it.
-            IsPaire = (newData.paire == 1 ? true : false);
+            IsPaire = newData.paire == 1;
             RefreshBLEState();
 
             LudpService.Instance.ActionT1001();

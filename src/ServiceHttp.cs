@@ -173,7 +173,7 @@ namespace ValvaTo
             // ad is still asked for.
             if (slots == null || slots.Count == 0)
                 return new ADXEvritraResponse { errorcode = -1 };
-            ADXSLResponseDataItem slot =slots[0];
+            ADXSLResponseDataItem slot = slots[0];
 
             //广告接口BidRequest
             //imp槽位
